@@ -28,12 +28,12 @@ namespace SpatialTransformer{
         //// [m]
         public double _scaleFactor = 0; // This factor converts the units of the local axis to the coordinate system such as meter
         /// <summary>
-        /// HAcc starts at +infinity and _PrevHAcc at -infinity, so the first Converged() check is
-        /// false and at least one adjustment iteration always runs.
+        /// HAcc and _PrevHAcc both start at +infinity; their difference is NaN, so the first
+        /// Converged() check is false and at least one adjustment iteration always runs.
         /// </summary>
         public float HAcc = Single.PositiveInfinity;
         public float VAcc = 0;
-        public float _PrevHAcc = Single.NegativeInfinity;
+        public float _PrevHAcc = Single.PositiveInfinity;
         public float _ConvergenceThreshold = 0.00001f;
         public List<Vector3d> _sourceGeographicObservationPoints = new List<Vector3d>();
 
@@ -105,8 +105,8 @@ namespace SpatialTransformer{
         }
         /// <summary>
         /// Derivatives with respect to the three angles each include the current scale. They are
-        /// taken in radians while the angles are stored in degrees, so each solved increment comes
-        /// out in radian-scaled units.
+        /// taken in radians while the angles are stored in degrees, so each solved increment is in
+        /// radians and is converted to degrees before it is added.
         /// </summary>
         public double dYdtheta0(double x, double y, double z)
         {
@@ -373,7 +373,7 @@ namespace SpatialTransformer{
                     this._scaleFactor = this._scaleFactor + unknowns[0];
                     // Angles stay within (-360, 360). C# % keeps the sign, so negative angles stay
                     // negative.
-                    this._rotationVector = new ColumnVector(new double[] { ( _rotationVector[0] + unknowns[1]) % 360, ( _rotationVector[1] + unknowns[2]) % 360, ( _rotationVector[2] + unknowns[3]) % 360 });
+                    this._rotationVector = new ColumnVector(new double[] { ( _rotationVector[0] + MyMathUtils.Degs(unknowns[1])) % 360, ( _rotationVector[1] + MyMathUtils.Degs(unknowns[2])) % 360, ( _rotationVector[2] + MyMathUtils.Degs(unknowns[3])) % 360 });
                     this._translationVector = new ColumnVector(new double[] { _translationVector[0] + unknowns[4], _translationVector[1] + unknowns[5], _translationVector[2] + unknowns[6] });
                 }
                 catch (System.DivideByZeroException)
