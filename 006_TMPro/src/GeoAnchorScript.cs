@@ -1,5 +1,5 @@
 using Newtonsoft.Json;
-using Microsoft.Azure.SpatialAnchors;
+using SpatialTransformer;
 using UnityEngine;
 using Microsoft.MixedReality.Toolkit.Utilities;
 using GeoAPI.CoordinateSystems;

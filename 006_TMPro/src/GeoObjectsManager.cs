@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
+using SpatialTransformer;
 using UnityEngine;
 
 public class GeoObjectsManager: MonoBehaviour
@@ -41,6 +42,11 @@ public class GeoObjectsManager: MonoBehaviour
     readonly private float heightFrontGussHaus = 17.0f;
 
     private readonly HttpClient httpClient = new HttpClient();
+
+    /// <summary>
+    /// Base address of the GeoAR server; the request addresses are built from it.
+    /// </summary>
+    public string geoArServerAddress = "https://geoar.example";
 
 
     //For helmet transformation calibrate
@@ -133,7 +139,7 @@ public class GeoObjectsManager: MonoBehaviour
     {
         string getResponse = null;
 
-        string url = "https://geoar.example/digitallandmarks/type/experiment";
+        string url = geoArServerAddress + "/digitallandmarks/type/experiment";
 
         try
         {
@@ -150,7 +156,7 @@ public class GeoObjectsManager: MonoBehaviour
 
         getResponse = null;
 
-        string url2 = string.Format("https://geoar.example/facades/code/{0}", code);
+        string url2 = string.Format("{0}/facades/code/{1}", geoArServerAddress, code);
 
         try
         {
@@ -177,7 +183,7 @@ public class GeoObjectsManager: MonoBehaviour
     {
         string getResponse = null;
 
-        string url = "https://geoar.example/areas/code/1040";
+        string url = geoArServerAddress + "/areas/code/1040";
         try
         {
             getResponse = await SendGetRequest(url);
@@ -199,7 +205,7 @@ public class GeoObjectsManager: MonoBehaviour
         dialogWithUserText.text = string.Format("Loading Landmarks for Scene {0}", sceneSelectorInteractable.CurrentIndex);
         Debug.Log("Loading Landmarks for Scene....");
 
-        string url = "https://geoar.example/digitallandmarks/type/" + type;
+        string url = geoArServerAddress + "/digitallandmarks/type/" + type;
         Debug.Log(string.Format("GET request to {0}", url));
         string getResponse = null;
         try
@@ -226,7 +232,7 @@ public class GeoObjectsManager: MonoBehaviour
         dialogWithUserText.text = string.Format("Loading Facace Experiment Code {0}", code);
         Debug.Log("Loading Landmarks for Scene....");
 
-        string url = string.Format("https://geoar.example/facades/code/{0}", code);
+        string url = string.Format("{0}/facades/code/{1}", geoArServerAddress, code);
         string getResponse = null;
         Debug.Log(string.Format("GET request to {0}", url));
         try

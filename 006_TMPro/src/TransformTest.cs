@@ -30,7 +30,7 @@ public class TransformTest : MonoBehaviour
         Debug.Log("tempWgs84: " + tempWgs84);
         
         // Source and target systems are named explicitly; the result is only logged.
-        Point2D tempUTM = RealToRealCoordinateTransformer.Transform2DPointWGSOrUTM(CrsString.WGS84, CrsString.UTM_33N, tempWgs84);
+        Point2D tempUTM = RealToRealCoordinateTransformer.Transform2DPointWGSOrUTM(CrsString.WGS84, CrsString.UTM33_N, tempWgs84);
         
         Debug.Log("tempUTM: " + tempUTM);
     }
