@@ -681,7 +681,8 @@ public class GeoObjectsManager: MonoBehaviour
             buildingParent = new GameObject(faceObject.BuildingName);
             Debug.Log("Created Building Parent: " + faceObject.BuildingName);
         }
-        this.buildingsGOList.Add(buildingParent);
+        if (!this.buildingsGOList.Contains(buildingParent))
+            this.buildingsGOList.Add(buildingParent);
         me.transform.parent = buildingParent.transform;
 
         Mesh msh = new Mesh();
