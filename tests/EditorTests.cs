@@ -10,18 +10,7 @@ public class InspectorTests
 {
     static string Inspect(UnityEngine.Object target, Type editorType = null)
     {
-        TextWriter console = Console.Out;
-        var output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            Editor.CreateEditor(target, editorType).OnInspectorGUI();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return output.ToString();
+        return TestScene.Log(() => Editor.CreateEditor(target, editorType).OnInspectorGUI());
     }
 
     [Fact]

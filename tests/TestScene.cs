@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Net.Http;
 using dll_3;
 using GeoAr;
@@ -62,6 +63,25 @@ static class TestScene
             Engine.Run(0.01f);
         }
         return true;
+    }
+
+    /// <summary>
+    /// What the action writes to the console (the engine's log, the inspector's boxes).
+    /// </summary>
+    public static string Log(Action action)
+    {
+        TextWriter console = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return output.ToString();
     }
 
     public static void SetPhoneFix(double latitude, double longitude, double altitude)
