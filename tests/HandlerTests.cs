@@ -35,7 +35,20 @@ public class HandlerTests
         Assert.Equal(!profiler, DiagnosticsSystem.ShowProfiler);
         handler.ToggleProfiler();
         Assert.Equal(profiler, DiagnosticsSystem.ShowProfiler);
-        handler.ToggleSpatialMapMesh(Scene.Objects["CheckBoxSpatialMesh"]);
+    }
+
+    [Fact]
+    public void SpatialMeshCheckBoxShowsAndHidesTheMesh()
+    {
+        Build();
+        var handler = Get<SceneUIHandler>("SceneUIHandler");
+        var checkBox = Get<Interactable>("CheckBoxSpatialMesh");
+        checkBox.IsToggled = true;
+        handler.ToggleSpatialMapMesh(checkBox.gameObject);
+        Assert.True(SpatialAwarenessSystem.ShowMesh);
+        checkBox.IsToggled = false;
+        handler.ToggleSpatialMapMesh(checkBox.gameObject);
+        Assert.False(SpatialAwarenessSystem.ShowMesh);
     }
 
     [Fact]

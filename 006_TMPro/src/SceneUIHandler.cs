@@ -49,5 +49,6 @@ public class SceneUIHandler : MonoBehaviour
     public void ToggleSpatialMapMesh(GameObject checkBoxSpatialMeshGameObject)
     {
         bool checkBoxSpatialMeshIsToggled = checkBoxSpatialMeshGameObject.GetComponent<Interactable>().IsToggled;
+        SpatialAwarenessSystem.ShowMesh = checkBoxSpatialMeshIsToggled;
     }
 }
