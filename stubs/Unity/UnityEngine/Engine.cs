@@ -30,7 +30,7 @@ namespace UnityEngine
             Time.deltaTime = clock.IsRunning ? (float)clock.Elapsed.TotalSeconds : 0f;
             clock.Restart();
 
-            List<MonoBehaviour> behaviours = ActiveBehaviours();
+            MonoBehaviour[] behaviours = Object.FindObjectsOfType<MonoBehaviour>();
             foreach (MonoBehaviour b in behaviours.Where(b => !b.awoken && IsLive(b)))
             {
                 b.awoken = true;
@@ -42,7 +42,7 @@ namespace UnityEngine
                 Send(b, "Start");
             }
             StepTriggers();
-            foreach (MonoBehaviour b in ActiveBehaviours().Where(b => b.started && IsLive(b)))
+            foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.started && IsLive(b)))
                 Send(b, "Update");
             foreach (Coroutine coroutine in coroutines.ToArray().Where(c => !c.finished && frame >= c.resumeFrame))
                 coroutine.Advance();
@@ -87,18 +87,7 @@ namespace UnityEngine
             mainThread = Thread.CurrentThread;
         }
 
-        private static bool IsLive(MonoBehaviour b) => b != null && b.gameObject.activeInHierarchy;
-
-        private static List<MonoBehaviour> ActiveBehaviours()
-        {
-            var found = new List<MonoBehaviour>();
-            foreach (GameObject go in scene.ToArray())
-            {
-                if (go.activeInHierarchy)
-                    found.AddRange(go.components.OfType<MonoBehaviour>());
-            }
-            return found;
-        }
+        private static bool IsLive(Component c) => c != null && c.gameObject.activeInHierarchy;
 
         /// <summary>
         /// Sphere pairs on different active objects, at least one a trigger, overlap when the centres are closer than the sum
@@ -107,17 +96,12 @@ namespace UnityEngine
         /// </summary>
         private static void StepTriggers()
         {
-            var colliders = new List<SphereCollider>();
-            foreach (GameObject go in scene)
-            {
-                if (go.activeInHierarchy)
-                    colliders.AddRange(go.components.OfType<SphereCollider>());
-            }
+            SphereCollider[] colliders = Object.FindObjectsOfType<SphereCollider>();
             var now = new Dictionary<(int, int), (SphereCollider, SphereCollider)>();
             var calls = new List<(SphereCollider, SphereCollider, string)>();
-            for (int i = 0; i < colliders.Count; i++)
+            for (int i = 0; i < colliders.Length; i++)
             {
-                for (int j = i + 1; j < colliders.Count; j++)
+                for (int j = i + 1; j < colliders.Length; j++)
                 {
                     SphereCollider a = colliders[i], b = colliders[j];
                     if (a.gameObject == b.gameObject || !(a.isTrigger || b.isTrigger))
@@ -144,8 +128,6 @@ namespace UnityEngine
                 SendToObject(b, a, message);
             }
         }
-
-        private static bool IsLive(Collider c) => c != null && c.gameObject.activeInHierarchy;
 
         private static void SendToObject(Collider receiver, Collider other, string message)
         {
