@@ -74,10 +74,11 @@ public class RealToRealCoordinateTransformerTests
     }
 
     [Fact]
-    public void NeitherSideWgs84Throws()
+    public void NeitherOrBothSidesWgs84Throws()
     {
         var ex = Assert.Throws<Exception>(() => RealToRealCoordinateTransformer.Transform2DPointWGSOrUTM(CrsString.UTM32_N, CrsString.UTM33_N, new Point2D(1, 2, CrsString.UTM32_N)));
         Assert.Contains("WGS84", ex.Message);
+        Assert.Throws<Exception>(() => RealToRealCoordinateTransformer.Transform2DPointWGSOrUTM(CrsString.WGS84, CrsString.WGS84, new Point2D(16, 48, CrsString.WGS84)));
     }
 }
 

@@ -74,10 +74,11 @@ namespace dll_1
         public static GeoAPI.CoordinateSystems.IProjectedCoordinateSystem CreateUTM(CrsString CRSstring)
         {
             string CRS = CRSstring.ToString();
+            if (!CRS.StartsWith("UTM"))
+                throw new Exception("'" + CRS + "' is not a UTM zone; either fromCRS or toCRS must be 'WGS84'");
             // Only enum names ending in "N" give the northern hemisphere.
             bool IS_NORTH = (CRS.EndsWith("N")) ? true : false;
-            // "UTM33_N" splits to "UTM33", and Substring(3) leaves "33"; "WGS84" has no "_" and
-            // yields "84", which is not a valid UTM zone.
+            // "UTM33_N" splits to "UTM33", and Substring(3) leaves "33".
             int ZONE_NUMBER = Convert.ToInt16(CRS.Split('_')[0].Substring(3));
             return ProjNet.CoordinateSystems.ProjectedCoordinateSystem.WGS84_UTM(ZONE_NUMBER, IS_NORTH);
         }
