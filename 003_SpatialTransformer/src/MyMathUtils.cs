@@ -25,11 +25,11 @@ namespace SpatialTransformer
             return Radians2Degrees(r);
         }
 
+        // One generator for every call, so rapid calls do not share a seed and repeat a value.
+        private static readonly System.Random randomizer = new System.Random();
+
         public static double RandDoubleInRange(double lowerLimit, double upperLimit)
         {
-            // Creates a new Random on every call, so rapid calls can share a time-based seed and
-            // return the same value.
-            System.Random randomizer = new System.Random();
             return lowerLimit + (randomizer.NextDouble() * (upperLimit - lowerLimit));
         }
         public static float RandFloatInRange(double lowerLimit, double upperLimit)
