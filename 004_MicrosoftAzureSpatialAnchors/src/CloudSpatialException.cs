@@ -10,7 +10,7 @@ namespace Microsoft.Azure.SpatialAnchors
         /// <summary>
         /// Initializes a new instance of the <see cref="CloudSpatialException"/> with no message.
         /// </summary>
-        public CloudSpatialException() { this.ErrorCode = CloudSpatialErrorCode.MetadataTooLarge; }
+        public CloudSpatialException() { this.ErrorCode = CloudSpatialErrorCode.Unknown; }
         /// <summary>
         /// Initializes a new instance of the <see cref="CloudSpatialException"/> with no message.
         /// </summary>

@@ -18,8 +18,9 @@ namespace Microsoft.Azure.SpatialAnchors
         /// </summary>
         internal static string[] IntPtrToStringArray(IntPtr result, int result_length)
         {
-            // A length of one holds only the terminator, so there are no strings to return.
-            if (result_length == 1) { return new string[0]; }
+            // A length of one holds only the terminator, so there are no strings to return, but
+            // the buffer is still released.
+            if (result_length == 1) { Marshal.FreeCoTaskMem(result); return new string[0]; }
             var bytes = new byte[result_length - 1];
             // The copy must happen before the free: once the buffer is released, this byte array
             // is the only copy. The buffer is released with FreeCoTaskMem, so the native side must
