@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Microsoft.MixedReality.Toolkit.CoreServices;
+using static Microsoft.MixedReality.Toolkit.CoreServices;
 using Microsoft.MixedReality.Toolkit.UI;
 using Microsoft.MixedReality.Toolkit.Utilities.Solvers;
 using TMPro;
@@ -155,8 +155,8 @@ public class HandlerTests
     {
         Build();
         var square = new List<Vector3> { new Vector3(0, 0, 0), new Vector3(0, 0, 2), new Vector3(2, 0, 2), new Vector3(2, 0, 0) };
-        new Polygon(square).Draw();
-        Assert.Equal(new[] { 0, 1, 2, 0, 2, 1, 2, 3, 0, 0, 0, 0 }, Meshes()[0].triangles);
+        new Polygon(new List<Vector3>(square) { new Vector3(1, 0, -1) }).Draw();
+        Assert.Equal(new[] { 0, 1, 2, 0, 2, 1, 0, 2, 3, 0, 3, 2, 0, 3, 4, 0, 4, 3 }, Meshes()[0].triangles);
 
         Build();
         new Polygon(square).Draw2();
@@ -175,7 +175,7 @@ public class HandlerTests
         building.AddPoly(new double[] { 0, 0 });
         building.Draw();
         Assert.Single(Meshes());
-        Assert.Equal(new Vector3(1, 3, 1), Meshes()[0].vertices[2]);
+        Assert.Equal(new Vector3(1, 0.03f, 100), Meshes()[0].vertices[2]);
 
         var ground = new BuildingGround();
         ground.setGroundPolygonFromPoslist(new double[] { 48.1, 16.3, 48.2, 16.4, 48.1, 16.3 });

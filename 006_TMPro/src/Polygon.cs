@@ -41,13 +41,13 @@ public class Polygon
         }
 
         // Indizies-array for triangles
-        var meshTriangles = new int[((int)Mathf.Ceil(listPoints.Count / 2)) * 3 * 2];
+        var meshTriangles = new int[(listPoints.Count - 2) * 3 * 2];
 
         // Fill indizes array
         int trianglesCount = 0;
-        // The index array holds (Count / 2) * 6 slots; the division is integer, so 5 points give
-        // 12 slots. Each pass consumes two points.
-        for (int i = 0; i < (listPoints.Count - 1); i += 2) // i increment every two points of the poly
+        // The index array holds (Count - 2) * 6 slots. Each pass fans one triangle out from
+        // point 0, front and back, so 5 points give 3 triangles and 18 slots.
+        for (int i = 0; i < (listPoints.Count - 2); ++i) // one triangle of the fan per pass
         {
             if (i == (listPoints.Count - 1)) // if there're two remaining points
             {
@@ -71,10 +71,10 @@ public class Polygon
                 meshTriangles[trianglesCount] = 0;
                 ++trianglesCount;
             }
-            else // normal case: 4 or more remaining points, just draw two triangles
+            else // normal case: the fan triangle 0, i + 1, i + 2, drawn on both sides
             {
                 // front side
-                meshTriangles[trianglesCount] = i;
+                meshTriangles[trianglesCount] = 0;
                 ++trianglesCount;
 
                 meshTriangles[trianglesCount] = i + 1;
@@ -84,7 +84,7 @@ public class Polygon
                 ++trianglesCount;
 
                 // back side
-                meshTriangles[trianglesCount] = i;
+                meshTriangles[trianglesCount] = 0;
                 ++trianglesCount;
 
                 meshTriangles[trianglesCount] = i + 2;
