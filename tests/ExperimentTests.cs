@@ -147,6 +147,8 @@ public class ExperimentManagerTests
         Assert.Equal("0.0", Text("LandmarkIdText"));
         Assert.Null(GameObject.Find(second));
         Assert.Null(GameObject.Find(buildings[first][0]));
+        experiment.ChangeLandmarkColor();
+        Assert.Equal("0.0", Text("LandmarkIdText"));
     }
 
     [Fact]

@@ -193,9 +193,12 @@ public class ExperimentManager : MonoBehaviour
         colorIndex++;
         colorIndex %= colors.Length;
 
-        // change to next color
-        currentIndex--;
-        Next();
+        // change to next color, redrawing the landmark on screen if there is one
+        if (currentIndex > 0)
+        {
+            currentIndex--;
+            Next();
+        }
     }
 
     public void ChangeConditionText()
