@@ -596,7 +596,10 @@ public class GeoObjectsManager: MonoBehaviour
             // used instead.
             if (sliderBuildingLight.SliderValue > 0.0f)
             {
-                renderer.material = buildingMaterial;
+                // A face keeps its own copy of the building material; only one showing the
+                // occluder gets a new copy.
+                if (renderer.sharedMaterial == occluderMaterial)
+                    renderer.material = buildingMaterial;
                 Color updatedColor = new Color(sliderBuildingLight.SliderValue, 0f, sliderBuildingLight.SliderValue, 1f);
                 renderer.material.SetColor("_Color", updatedColor);
             }
@@ -673,9 +676,10 @@ public class GeoObjectsManager: MonoBehaviour
 
         Debug.Log("Face GO Building Parent id: " + faceObject.Name);
         Debug.Log("Face GO Building Parent: " + faceObject.BuildingName);
-        // Faces that share a BuildingName are grouped under one parent. The lookup is by
-        // scene-wide name, so any existing object with that name becomes the parent.
-        GameObject buildingParent = GameObject.Find(faceObject.BuildingName);
+        // Faces that share a BuildingName are grouped under one parent. The lookup is in this
+        // scene's building list, which DestroyAll empties, so a parent that is being destroyed is
+        // never reused.
+        GameObject buildingParent = GetBuilding(faceObject.BuildingName);
         if (buildingParent == null)
         {
             buildingParent = new GameObject(faceObject.BuildingName);
