@@ -12,9 +12,10 @@ public class GeoGameObject : MonoBehaviour
     private string geoFeaturename;
 
     /// <summary>
-    /// Standard constructor.
+    /// Sets the centroid and feature name once the component is added, since the engine creates
+    /// components itself and runs no constructor with arguments.
     /// </summary>
-    public GeoGameObject(IPoint centroid, string geoFeaturename)
+    public void Initialize(IPoint centroid, string geoFeaturename)
     {
         // Only the centroid and feature name are set here; geometry keeps its default.
         this.centroid = centroid;
