@@ -1,7 +1,7 @@
 using UnityEngine;
 using Microsoft.MixedReality.Toolkit.Input;
 using Microsoft.MixedReality.Toolkit.UI;
-using Microsoft.MixedReality.Toolkit.CoreServices;
+using static Microsoft.MixedReality.Toolkit.CoreServices;
 
 /// <summary>
 /// Contains general methods for UI-Interaction

@@ -1,23 +1,27 @@
-// Stand-in for the mixed-reality toolkit's diagnostics system: only whether the profiler is shown.
-namespace Microsoft.MixedReality.Toolkit.CoreServices
+// Stand-in for the mixed-reality toolkit's core services: the diagnostics and spatial-awareness systems.
+namespace Microsoft.MixedReality.Toolkit
 {
-    public static class DiagnosticsSystem
+    public static class CoreServices
     {
-        public static bool ShowProfiler { get; set; }
-    }
-
-    // Stand-in for the toolkit's spatial-awareness system: whether the device's spatial mesh is shown, a console line when set.
-    public static class SpatialAwarenessSystem
-    {
-        private static bool showMesh;
-
-        public static bool ShowMesh
+        // The diagnostics system: only whether the profiler is shown.
+        public static class DiagnosticsSystem
         {
-            get => showMesh;
-            set
+            public static bool ShowProfiler { get; set; }
+        }
+
+        // The spatial-awareness system: whether the device's spatial mesh is shown, a console line when set.
+        public static class SpatialAwarenessSystem
+        {
+            private static bool showMesh;
+
+            public static bool ShowMesh
             {
-                showMesh = value;
-                System.Console.Out.WriteLine(value ? "Spatial mesh shown" : "Spatial mesh hidden");
+                get => showMesh;
+                set
+                {
+                    showMesh = value;
+                    System.Console.Out.WriteLine(value ? "Spatial mesh shown" : "Spatial mesh hidden");
+                }
             }
         }
     }
