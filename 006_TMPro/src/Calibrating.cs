@@ -60,6 +60,12 @@ public class Calibrating : MonoBehaviour
     /// </summary>
     public string message = "GPS_NOT_THERE_YET";
 
+    /// <summary>
+    /// Counts the stays left before completion, so a GPS reply requested in an earlier stay is not
+    /// added.
+    /// </summary>
+    private int unfinishedStays = 0;
+
 
     /// <summary>
     /// Is called when other collider (in this case, the camera) enters the ball.
@@ -173,6 +179,7 @@ public class Calibrating : MonoBehaviour
             // from one continuous stay.
             localPoints.Clear();
             GPSPoints.Clear();
+            unfinishedStays++;
         }
     }
 
@@ -181,7 +188,7 @@ public class Calibrating : MonoBehaviour
     /// </summary>
     public async void GetData()
     {
-        
+        int stay = unfinishedStays;
         Debug.Log("Before glorious async task");
 
         await Task.Run(async () => // Use Task.Run to execute in a background thread
@@ -194,12 +201,13 @@ public class Calibrating : MonoBehaviour
                 Task<string> getGPSPoint = GetDataFromPhone.GetData(GetDataFromPhone.GetDefaultGateway(), getRequestType:GetDataFromPhone.possibleGetRequest.gPSPoint);
                 Debug.Log("task created");
                 var ret = await getGPSPoint;
-                    // message is shared across calls and keeps the last reply; when a request
-                    // fails it is not reset, so the previous reply is parsed again below.
+                    // message is shared across calls and keeps the last reply; a failed request
+                    // resets it, so the previous reply is not parsed again below.
                     message = ret;
                 Debug.Log("task executed");
             } catch (Exception e) {
                 Debug.Log("Glorious exception" + e);
+                message = GPS_NOT_THERE_YET;
             }
             return;
         });
@@ -207,7 +215,7 @@ public class Calibrating : MonoBehaviour
         Debug.Log("Message before loop got to create GPSPoint for " + this.name + " is: " + message);
         // A stale message yields a GPSPoint whose utcTimeGnss is already present; the key check
         // below is what stops it being counted twice.
-        if (message != "" && message != GPS_NOT_THERE_YET) {
+        if (stay == unfinishedStays && message != "" && message != GPS_NOT_THERE_YET) {
             Debug.Log("Message got to create GPSPoint for " + this.name + " is: " + message);
             var point =new GPSPoint(message);
             //Ensure there are no duplicates.
