@@ -75,7 +75,7 @@ namespace dll_1
         {
             string CRS = CRSstring.ToString();
             if (!CRS.StartsWith("UTM"))
-                throw new Exception("'" + CRS + "' is not a UTM zone; either fromCRS or toCRS must be 'WGS84'");
+                throw new Exception("'" + CRS + "' is not a UTM zone");
             // Only enum names ending in "N" give the northern hemisphere.
             bool IS_NORTH = (CRS.EndsWith("N")) ? true : false;
             // "UTM33_N" splits to "UTM33", and Substring(3) leaves "33".
