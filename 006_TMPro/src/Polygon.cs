@@ -49,50 +49,25 @@ public class Polygon
         // point 0, front and back, so 5 points give 3 triangles and 18 slots.
         for (int i = 0; i < (listPoints.Count - 2); ++i) // one triangle of the fan per pass
         {
-            if (i == (listPoints.Count - 1)) // if there're two remaining points
-            {
-                meshTriangles[trianglesCount] = i;
-                ++trianglesCount;
+            // front side
+            meshTriangles[trianglesCount] = 0;
+            ++trianglesCount;
 
-                meshTriangles[trianglesCount] = 0;
-                ++trianglesCount;
+            meshTriangles[trianglesCount] = i + 1;
+            ++trianglesCount;
 
-                meshTriangles[trianglesCount] = 1;
-                ++trianglesCount;
-            }
-            else if (i == (listPoints.Count - 2)) // if there're three remaining points
-            {
-                meshTriangles[trianglesCount] = i;
-                ++trianglesCount;
+            meshTriangles[trianglesCount] = i + 2;
+            ++trianglesCount;
 
-                meshTriangles[trianglesCount] = i + 1;
-                ++trianglesCount;
+            // back side
+            meshTriangles[trianglesCount] = 0;
+            ++trianglesCount;
 
-                meshTriangles[trianglesCount] = 0;
-                ++trianglesCount;
-            }
-            else // normal case: the fan triangle 0, i + 1, i + 2, drawn on both sides
-            {
-                // front side
-                meshTriangles[trianglesCount] = 0;
-                ++trianglesCount;
+            meshTriangles[trianglesCount] = i + 2;
+            ++trianglesCount;
 
-                meshTriangles[trianglesCount] = i + 1;
-                ++trianglesCount;
-
-                meshTriangles[trianglesCount] = i + 2;
-                ++trianglesCount;
-
-                // back side
-                meshTriangles[trianglesCount] = 0;
-                ++trianglesCount;
-
-                meshTriangles[trianglesCount] = i + 2;
-                ++trianglesCount;
-
-                meshTriangles[trianglesCount] = i + 1;
-                ++trianglesCount;
-            }
+            meshTriangles[trianglesCount] = i + 1;
+            ++trianglesCount;
         }
 
         mesh.vertices = meshArrayPoints;
