@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net.Http;
+using System.Threading;
 using dll_3;
 using GeoAr;
 using PhoneGps;
@@ -51,7 +52,8 @@ static class TestScene
     public static Transform User => UnityEngine.Camera.main.transform;
 
     /// <summary>
-    /// Steps frames until the condition holds; false when it still fails after the timeout.
+    /// Steps frames about 10 ms apart until the condition holds, checking it after each frame, so
+    /// a text shown for a single frame is seen; false when it still fails after the timeout.
     /// </summary>
     public static bool RunUntil(Func<bool> condition, double seconds)
     {
@@ -60,7 +62,8 @@ static class TestScene
         {
             if (watch.Elapsed.TotalSeconds > seconds)
                 return false;
-            Engine.Run(0.01f);
+            Thread.Sleep(10);
+            Engine.Step();
         }
         return true;
     }
