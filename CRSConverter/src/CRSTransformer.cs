@@ -38,8 +38,7 @@ namespace CRSConverter
             // systems, not on the point.
             ICoordinateTransformation trans = ctfac.CreateFromCoordinateSystems(sourceCRS, targetCRS);
 
-            double[] resultPoint = trans.MathTransform.Transform(sourcePoint);
-            return resultPoint;
+            return trans.MathTransform.Transform(sourcePoint);
         }
 
         /// <summary>

@@ -18,9 +18,7 @@ public static partial class CRSTransformer
         var targetCRS = getCRSFromString(targetCRSString);
 
         // Create a coordinate transformation
-        var transformedPoint = transformPoint(sourceCRS, targetCRS, sourcePoint);
-
-        return transformedPoint;
+        return transformPoint(sourceCRS, targetCRS, sourcePoint);
     }
 
     /// <summary>
@@ -34,9 +32,7 @@ public static partial class CRSTransformer
         var targetCRS = getCRSFromString(targetCRSString);
 
         // Create a coordinate transformation
-        var transformedPointsList = transformPointList(sourceCRS, targetCRS, sourcePointList);
-
-        return transformedPointsList;
+        return transformPointList(sourceCRS, targetCRS, sourcePointList);
     }
 
     /// <summary>
@@ -47,9 +43,7 @@ public static partial class CRSTransformer
     {
         var transformFactory = new CoordinateTransformationFactory();
         var transformation = transformFactory.CreateFromCoordinateSystems(sourceCRS, targetCRS);
-        var transformedPoint = transformation.MathTransform.Transform(sourcePoint);
-
-        return transformedPoint;
+        return transformation.MathTransform.Transform(sourcePoint);
     }
 
     public static List<double[]> transformPointList(ICoordinateSystem sourceCRS, ICoordinateSystem targetCRS, List<double[]> sourcePointList)

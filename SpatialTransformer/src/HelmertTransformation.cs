@@ -201,14 +201,12 @@ namespace SpatialTransformer{
 
         public virtual UnityEngine.Vector3 TransformGeo2Local(Vector3 geo_p_v3)
         {
-            UnityEngine.Vector3 local_p_v3 = UnityEngine.Vector3.zero;
             ColumnVector geo_p = new ColumnVector(new double[] { geo_p_v3.x, geo_p_v3.y, geo_p_v3.z });
             // Input is expected to be centred on meanGeographic, as the stored observation points
             // are.
             ColumnVector local_p = _scaleFactor * _rotationMatrix.Transpose() * geo_p + _translationVector;
 
-            local_p_v3 = new Vector3((float)local_p[0], (float)local_p[1], (float)local_p[2]);
-            return local_p_v3;
+            return new Vector3((float)local_p[0], (float)local_p[1], (float)local_p[2]);
         }
 
         public virtual Vector3d TransformLocal2Geo(Vector3 local_p_v3, bool addGeographicMean)
@@ -220,12 +218,12 @@ namespace SpatialTransformer{
             ColumnVector geo_p = (1 / _scaleFactor) * _rotationMatrix.Transpose().Inverse() * (local_p - _translationVector);
             // The cast through float keeps only single precision, roughly seven significant
             // digits, before the mean is added back.
-            Vector3d gepGeo_p_v3 = new Vector3d((double)(float)geo_p[0], (double)(float)geo_p[1], (double)(float)geo_p[2]);
+            Vector3d geo_p_v3 = new Vector3d((float)geo_p[0], (float)geo_p[1], (float)geo_p[2]);
             if (addGeographicMean)
             {
-                return (gepGeo_p_v3 + meanGeographic);
+                return (geo_p_v3 + meanGeographic);
             }
-            return gepGeo_p_v3;
+            return geo_p_v3;
         }
 
         /// <summary>
@@ -351,7 +349,7 @@ namespace SpatialTransformer{
                     // the target coordinates (converted from geographic to unity coordinates)                                                
 
                     // Local Observation point is actually the Ground Truth it is created by the researcher
-                    Vector3 observationLocalPoint = new Vector3(_targetLocalObservationPoints[i].x, _targetLocalObservationPoints[i].y, _targetLocalObservationPoints[i].z);
+                    Vector3 observationLocalPoint = _targetLocalObservationPoints[i];
                     Vector3 geoPoint = TransformGeo2Local(obs1.ToVector3());
 
                     // The misclosure is observed minus predicted, so adding the solved unknowns

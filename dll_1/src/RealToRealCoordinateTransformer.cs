@@ -33,8 +33,7 @@ namespace dll_1
                 GeoAPI.CoordinateSystems.IProjectedCoordinateSystem UTM = CreateUTM(toCRS);
                 GeoAPI.CoordinateSystems.Transformations.ICoordinateTransformation t = ctFac.CreateFromCoordinateSystems(WGS84, UTM);
                 double[] p = t.MathTransform.Transform(toBeTransformed.ToDoubleArray());
-                Point2D toReturn = new Point2D(p[0], p[1], toCRS);
-                return toReturn;
+                return new Point2D(p[0], p[1], toCRS);
             }
             else if (toCRS == CrsString.WGS84)
             {
@@ -43,8 +42,7 @@ namespace dll_1
                 double[] p = t.MathTransform.Transform(toBeTransformed.ToDoubleArray());
                 // The result is tagged with toCRS, not the source point's own CRS, which is never
                 // checked against fromCRS.
-                Point2D toReturn = new Point2D(p[0], p[1], toCRS);
-                return toReturn;
+                return new Point2D(p[0], p[1], toCRS);
             }
             else
             {
@@ -77,7 +75,7 @@ namespace dll_1
             if (!CRS.StartsWith("UTM"))
                 throw new Exception("'" + CRS + "' is not a UTM zone");
             // Only enum names ending in "N" give the northern hemisphere.
-            bool IS_NORTH = (CRS.EndsWith("N")) ? true : false;
+            bool IS_NORTH = CRS.EndsWith("N");
             // "UTM33_N" splits to "UTM33", and Substring(3) leaves "33".
             int ZONE_NUMBER = Convert.ToInt16(CRS.Split('_')[0].Substring(3));
             return ProjNet.CoordinateSystems.ProjectedCoordinateSystem.WGS84_UTM(ZONE_NUMBER, IS_NORTH);
