@@ -28,7 +28,7 @@ public class Calibrating : MonoBehaviour
     /// <summary>
     /// Times the interval in seconds at which messages are to be shown
     /// </summary>
-    private float elapsed2 = 0f;
+    private float elapsedSinceMessage = 0f;
 
     /// <summary>
     /// Sorted List of DateTime local to GPSPoints at which GPS points were collected. 
@@ -89,19 +89,19 @@ public class Calibrating : MonoBehaviour
     {
         if ( !pointCollected && other.name == "CameraCollider" ) {
             elapsed+= Time.deltaTime;
-            elapsed2 += Time.deltaTime;
+            elapsedSinceMessage += Time.deltaTime;
             // Wall-clock time since entering drives the waiting and the display, while elapsed and
-            // elapsed2 only count frames spent inside to pace captures and messages.
+            // elapsedSinceMessage only count frames spent inside to pace captures and messages.
             TimeSpan inside_sphere_span = DateTime.UtcNow - onTriggerEnterTime;
             double cumulative = inside_sphere_span.TotalSeconds;
             GameObject goText = GameObject.Find("CalibrationText");
             // Completion depends only on the GPS point count; localPoints may hold more entries
             // because captures run before replies arrive.
             if (GPSPoints.Count < minimumNumberGPSPoints) { 
-                if(elapsed2 >= 1.0f) {
+                if(elapsedSinceMessage >= 1.0f) {
                     // The modulo keeps the leftover fraction, so messages stay at about one per
                     // second even when frames overshoot.
-                    elapsed2 %= 1.0f;
+                    elapsedSinceMessage %= 1.0f;
                     if (cumulative > waitXsecondsToCollect) {
                         goText.GetComponent<TextMeshPro>().text = "Please stand still! Collecting points for " + name + ". \r\n" + 
                                                                  " Time: " + (cumulative).ToString("0.0") + "s \r\n" +
@@ -126,14 +126,14 @@ public class Calibrating : MonoBehaviour
                 // block and the transformation is computed only once per ball.
                 pointCollected = true;
                 GameObject.Find("CalibrationManager").GetComponent<CalibrationManager>().setTransformation();  // Set transformation on Calibration manager as soon as this collider has all necessary points.
-                StartCoroutine(finishThiSsphere());
+                StartCoroutine(finishThisSphere());
             }
             
             //The app requires x amount of seconds before starts collecting points
             // This lets the phone stabilize.
             if (elapsed >= capturePointEveryXsecond && cumulative > waitXsecondsToCollect && !pointCollected) {
                 // Keeps the remainder so the capture cadence does not drift.
-                elapsed = elapsed %= capturePointEveryXsecond;
+                elapsed %= capturePointEveryXsecond;
                 // Keyed by UtcNow; Dictionary.Add throws on a duplicate key, so two captures at
                 // the same timestamp would fail.
                 localPoints.Add(DateTime.UtcNow, GameObject.Find("CalibrationManager").GetComponent<CalibrationManager>().getAntenaPosition());
@@ -148,7 +148,7 @@ public class Calibrating : MonoBehaviour
     /// Plays sound when ball is collected.
     /// </summary>
     /// <returns></returns>
-    IEnumerator finishThiSsphere()
+    IEnumerator finishThisSphere()
     {
         AudioSource audioSource = GetComponent<AudioSource>();
         audioSource.clip = collectedAudio;
@@ -169,7 +169,7 @@ public class Calibrating : MonoBehaviour
     {
         // Reset on any exit, even by other colliders, so the next stay frame's message waits a
         // full second.
-        elapsed2 = 0.0f;
+        elapsedSinceMessage = 0.0f;
         if ( other.name == "CameraCollider" && !pointCollected) {
             AudioSource audioSource = GetComponent<AudioSource>();
             audioSource.clip = exitAudio;
@@ -200,10 +200,9 @@ public class Calibrating : MonoBehaviour
                 Debug.Log("Trying to get data...");
                 Task<string> getGPSPoint = GetDataFromPhone.GetData(GetDataFromPhone.GetDefaultGateway(), getRequestType:GetDataFromPhone.possibleGetRequest.gPSPoint);
                 Debug.Log("task created");
-                var ret = await getGPSPoint;
-                    // message is shared across calls and keeps the last reply; a failed request
-                    // resets it, so the previous reply is not parsed again below.
-                    message = ret;
+                // message is shared across calls and keeps the last reply; a failed request
+                // resets it, so the previous reply is not parsed again below.
+                message = await getGPSPoint;
                 Debug.Log("task executed");
             } catch (Exception e) {
                 Debug.Log("Glorious exception" + e);

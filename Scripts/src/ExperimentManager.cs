@@ -61,7 +61,7 @@ public class ExperimentManager : MonoBehaviour
         {
             var condition = conditionSelectorInteractable.CurrentIndex;
 
-            var currentLmID = landmarkOrder[currentIndex].ToString();
+            var currentLmID = landmarkOrder[currentIndex];
             textMPLmId.text = (currentIndex + 1).ToString() + "." + currentLmID;
 
             // Hides the previous landmark and buildings before showing the new set.
@@ -88,11 +88,11 @@ public class ExperimentManager : MonoBehaviour
                 float alpha = 2;
                 float newV = (float) Math.Pow(argDist, alpha) * (maxVBrightness - minVBrightness) + minVBrightness;
 
-                float converted0H, converted0S, convertedO0V;
+                float convertedH, convertedS, convertedV;
                 // Only V is replaced, so hue and saturation of the chosen color stay the same.
-                Color.RGBToHSV(landmarkColor, out converted0H, out converted0S, out convertedO0V);
+                Color.RGBToHSV(landmarkColor, out convertedH, out convertedS, out convertedV);
 
-                landmarkColor = Color.HSVToRGB(converted0H, converted0S, newV);
+                landmarkColor = Color.HSVToRGB(convertedH, convertedS, newV);
 
                 Debug.Log("new V: " + newV);
 

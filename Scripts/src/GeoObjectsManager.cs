@@ -376,7 +376,7 @@ public class GeoObjectsManager: MonoBehaviour
 
                     //get coord
                     List<double[]> coordList = new List<double[]>();
-                    List<int> tinglesList = new List<int>();
+                    List<int> trianglesList = new List<int>();
                     for (int j = 0; j < verticesArray.Count; j++)
                     {
                         // The source's third component is moved to index 1 because index 1 is
@@ -392,11 +392,11 @@ public class GeoObjectsManager: MonoBehaviour
                     {
                         // Indices refer to positions in the vertex list above, in groups of three
                         // per triangle.
-                        tinglesList.Add((int)trianglesArray[h]);
+                        trianglesList.Add((int)trianglesArray[h]);
                     }
 
                     //addd coord n the new facade
-                    facade.setSurface(coordList, tinglesList);
+                    facade.setSurface(coordList, trianglesList);
                     facadeList.Add(facade);
                     Debug.Log("Added face name: " + facade.Name);
                 }

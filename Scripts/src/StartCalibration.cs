@@ -95,13 +95,13 @@ public class StartCalibration : MonoBehaviour
         Vector3 newPosBackLeft = cameraTransform.position - cameraTransform.right * ((float)squareLength / 2) + cameraTransform.forward * ((float)squareLength / 2);
         Vector3 newPosBackRight = cameraTransform.position - cameraTransform.right * ((float)squareLength / 2) - cameraTransform.forward * ((float)squareLength / 2);
 
-        GameObject sphere1 = (GameObject)Instantiate(calibration_sphere, new Vector3(newPosFrontLeft.x, gameHeightY - sphereYGap, newPosFrontLeft.z), Quaternion.identity);
+        GameObject sphere1 = Instantiate(calibration_sphere, new Vector3(newPosFrontLeft.x, gameHeightY - sphereYGap, newPosFrontLeft.z), Quaternion.identity);
         sphere1.name = "sphere 1";
-        GameObject sphere2 = (GameObject)Instantiate(calibration_sphere, new Vector3(newPosFrontRight.x, gameHeightY - sphereYGap, newPosFrontRight.z), Quaternion.identity);
+        GameObject sphere2 = Instantiate(calibration_sphere, new Vector3(newPosFrontRight.x, gameHeightY - sphereYGap, newPosFrontRight.z), Quaternion.identity);
         sphere2.name = "sphere 2";
-        GameObject sphere3 = (GameObject)Instantiate(calibration_sphere, new Vector3(newPosBackLeft.x, gameHeightY - sphereYGap, newPosBackLeft.z), Quaternion.identity);
+        GameObject sphere3 = Instantiate(calibration_sphere, new Vector3(newPosBackLeft.x, gameHeightY - sphereYGap, newPosBackLeft.z), Quaternion.identity);
         sphere3.name = "sphere 3";
-        GameObject sphere4 = (GameObject)Instantiate(calibration_sphere, new Vector3(newPosBackRight.x, gameHeightY - sphereYGap, newPosBackRight.z), Quaternion.identity);
+        GameObject sphere4 = Instantiate(calibration_sphere, new Vector3(newPosBackRight.x, gameHeightY - sphereYGap, newPosBackRight.z), Quaternion.identity);
         sphere4.name = "sphere 4";
 
         // Spheres are appended in spawn order; the list is not cleared here, so each start adds
@@ -134,17 +134,17 @@ public class StartCalibration : MonoBehaviour
         Transform cameraTransform = Camera.main.transform;
         float gameHeightY = cameraTransform.position.y;
 
-        Vector3 fixedPointFree, fixedPointGreen, fixedPointYellow, fixedPointBlue;
+        Vector3 fixedPointFree, fixedPointGreen, fixedPointBlue, fixedPointYellow;
 
         // create positions:
         if (checkBoxDebuggingIndoor.IsToggled == true)
         {
             // Indoor layout: a 1 m square centred on the device, spheres 1.7 m below head height.
             float squareLength = 1f;
-            fixedPointFree = cameraTransform.position + cameraTransform.right * ((float)squareLength / 2) + cameraTransform.forward * ((float)squareLength / 2);
-            fixedPointGreen = cameraTransform.position + cameraTransform.right * ((float)squareLength / 2) - cameraTransform.forward * ((float)squareLength / 2);
-            fixedPointYellow = cameraTransform.position - cameraTransform.right * ((float)squareLength / 2) + cameraTransform.forward * ((float)squareLength / 2);
-            fixedPointBlue = cameraTransform.position - cameraTransform.right * ((float)squareLength / 2) - cameraTransform.forward * ((float)squareLength / 2);
+            fixedPointFree = cameraTransform.position + cameraTransform.right * (squareLength / 2) + cameraTransform.forward * (squareLength / 2);
+            fixedPointGreen = cameraTransform.position + cameraTransform.right * (squareLength / 2) - cameraTransform.forward * (squareLength / 2);
+            fixedPointBlue = cameraTransform.position - cameraTransform.right * (squareLength / 2) + cameraTransform.forward * (squareLength / 2);
+            fixedPointYellow = cameraTransform.position - cameraTransform.right * (squareLength / 2) - cameraTransform.forward * (squareLength / 2);
             sphereYGap = 1.7f;
         }
         else
@@ -153,39 +153,39 @@ public class StartCalibration : MonoBehaviour
             // third of a metre to each side and 1 m ahead.
             fixedPointFree = cameraTransform.position + cameraTransform.right * 0.8f + cameraTransform.forward * 0.4f;
             fixedPointGreen = cameraTransform.position + cameraTransform.right * 1f / 3f + cameraTransform.forward * 1f;
-            fixedPointYellow = cameraTransform.position - cameraTransform.right * 1f / 3f + cameraTransform.forward * 1f;
-            fixedPointBlue = cameraTransform.position - cameraTransform.right * 0.8f + cameraTransform.forward * 0.4f;
+            fixedPointBlue = cameraTransform.position - cameraTransform.right * 1f / 3f + cameraTransform.forward * 1f;
+            fixedPointYellow = cameraTransform.position - cameraTransform.right * 0.8f + cameraTransform.forward * 0.4f;
         }
 
 
-        GameObject fixedPointFreeSphere = (GameObject)Instantiate(fixed_sphere,
+        GameObject fixedPointFreeSphere = Instantiate(fixed_sphere,
             new Vector3(fixedPointFree.x, gameHeightY - sphereYGap, fixedPointFree.z), Quaternion.identity);
         fixedPointFreeSphere.name = "fixed_sphere_red";
         // Renderer.material gives each sphere its own material copy, so colouring one leaves the
         // prefab and the others unchanged.
         fixedPointFreeSphere.GetComponent<Renderer>().material.SetColor("_Color", Color.red);
 
-        GameObject fixedPointGreenSphere = (GameObject)Instantiate(fixed_sphere,
+        GameObject fixedPointGreenSphere = Instantiate(fixed_sphere,
             new Vector3(fixedPointGreen.x, gameHeightY - sphereYGap, fixedPointGreen.z), Quaternion.identity);
         fixedPointGreenSphere.name = "fixed_sphere_green";
         fixedPointGreenSphere.GetComponent<Renderer>().material.SetColor("_Color", Color.green);
 
-        GameObject fixedPointYellowSphere = (GameObject)Instantiate(fixed_sphere,
-                new Vector3(fixedPointYellow.x, gameHeightY - sphereYGap, fixedPointYellow.z), Quaternion.identity);
-        fixedPointYellowSphere.name = "fixed_sphere_blue";
-        fixedPointYellowSphere.GetComponent<Renderer>().material.SetColor("_Color", Color.blue);
+        GameObject fixedPointBlueSphere = Instantiate(fixed_sphere,
+                new Vector3(fixedPointBlue.x, gameHeightY - sphereYGap, fixedPointBlue.z), Quaternion.identity);
+        fixedPointBlueSphere.name = "fixed_sphere_blue";
+        fixedPointBlueSphere.GetComponent<Renderer>().material.SetColor("_Color", Color.blue);
 
-        GameObject fixedPointBlueSphere = (GameObject)Instantiate(fixed_sphere,
-                    new Vector3(fixedPointBlue.x, gameHeightY - sphereYGap, fixedPointBlue.z), Quaternion.identity);
-        fixedPointBlueSphere.name = "fixed_sphere_yellow";
-        fixedPointBlueSphere.GetComponent<Renderer>().material.SetColor("_Color", Color.yellow);
+        GameObject fixedPointYellowSphere = Instantiate(fixed_sphere,
+                    new Vector3(fixedPointYellow.x, gameHeightY - sphereYGap, fixedPointYellow.z), Quaternion.identity);
+        fixedPointYellowSphere.name = "fixed_sphere_yellow";
+        fixedPointYellowSphere.GetComponent<Renderer>().material.SetColor("_Color", Color.yellow);
 
 
         List<GameObject> spheresList = calibrationManager.GetComponent<CalibrationManager>().calibration_spheres_list;
         spheresList.Add(fixedPointFreeSphere);
         spheresList.Add(fixedPointGreenSphere);
-        spheresList.Add(fixedPointYellowSphere);
         spheresList.Add(fixedPointBlueSphere);
+        spheresList.Add(fixedPointYellowSphere);
 
         /* Step 2:  user confirms */
         Debug.Log("Fixed Calibration spheres added. Waiting for confirmation of position");
@@ -199,7 +199,7 @@ public class StartCalibration : MonoBehaviour
         // A single extra sphere 1.5 m ahead, at the current sphereYGap.
         Vector3 newPosFrontLeft = cameraTransform.position + cameraTransform.forward * 1.5f;
  
-        GameObject sphere1 = (GameObject)Instantiate(calibration_sphere, new Vector3(newPosFrontLeft.x, gameHeightY - sphereYGap, newPosFrontLeft.z), Quaternion.identity);
+        GameObject sphere1 = Instantiate(calibration_sphere, new Vector3(newPosFrontLeft.x, gameHeightY - sphereYGap, newPosFrontLeft.z), Quaternion.identity);
         sphere1.name = "sphere new";
 
         List<GameObject> spheresList = calibrationManager.GetComponent<CalibrationManager>().calibration_spheres_list;
