@@ -279,7 +279,7 @@ namespace SpatialTransformer{
                 Vector3 obs = local_p2_v3 - transformedLocalPoint;
                 // The horizontal error is the XZ distance, and y is treated as the vertical axis.
                 HAcc += (float)Math.Sqrt(obs.x * obs.x + obs.z * obs.z);
-                VAcc += (float)Math.Abs(obs.y);
+                VAcc += Math.Abs(obs.y);
             }
             // at the beginning things starts as infinite and are distances are divided by the amount of points
             this.HAcc /= this._sourceGeographicObservationPoints.Count;
